@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Exe_Awake : MonoBehaviour {
+  public void ClickedGazeBtn() {
+  }
+}

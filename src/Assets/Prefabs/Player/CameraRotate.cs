@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CameraRotate : MonoBehaviour {
+  public static float timeDeg;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MeterialChanger : MonoBehaviour {
+  public void MaterialChanged() {
+  }
+
+  public void MaterialReset() {
+  }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MovingArm : MonoBehaviour {
+  public static bool OpenArmFlag;
+  public static bool armRotateFlag;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StartScript : MonoBehaviour {
+  public void Resetting() {
+  }
+}

@@ -40,14 +40,14 @@ public static class Game {
     GameObject prize = Make("Prize", 0, 0, 0);
     prize.AddComponent<GetPrizeManager>();
     string[] names = { "Donuts 1 (1)", "Cake(Clone)", "HamEgg(Clone)", "Cake(Clone)", "Pudding(Clone)", "Cookie(Clone)", "Candy(Clone)", "Choco" };
-    float[,] at = { { 1, 0 }, { 2, 0 }, { 3, 0 }, { 1, 2 }, { 2, 2 }, { 3, 2 }, { 1.5f, 3.5f }, { 3, 3.5f } };
+    float[,] at = { { 1, 0 }, { 1.3f, 0 }, { 3, 0 }, { 1, 2 }, { 2, 2 }, { 3, 2 }, { 1.5f, 3.5f }, { 3, 3.5f } };
     for (int i = 0; i < names.Length; i++) {
       GameObject p = Make(names[i], at[i, 0], -0.25f, at[i, 1], prize.transform);
       p.tag = names[i] == "Choco" ? "Choco" : "Prize";
       Box(p, 0.3f, 0.3f, 0.3f);
       p.AddComponent<Rigidbody>();
       p.AddComponent<Renderer>().material = new Material { name = names[i] };
-      p.AddComponent<MeterialChanger>();
+      p.AddComponent<MeterialChanger>().ChangeMaterial = Lit;
       prizes.Add(p);
     }
     Make("TopHerfSphere", 3, -0.175f, 3.5f, prizes[7].transform);
@@ -186,8 +186,9 @@ public static class Game {
       : g.GetComponent<Image>()?.sprite is Sprite s ? $"{g.name} {s.texture.width}x{s.texture.height}" : g.name;
     Camera camera = cameras.FirstOrDefault(c => c.enabled);
     string lit = string.Join(", ", prizes.Where(p => p != null && p.GetComponent<Renderer>().material == Lit).Select(p => p.name));
+    string held = string.Join(", ", prizes.Where(p => p != null && p.transform.parent.name == "Catcher").Select(p => p.name));
     return $"{Time.time:F2}s catcher {GameObject.Find("Catcher").transform.position} bars x={GameObject.Find("catcherDepthBar").transform.position.x:F2} "
-      + $"z={GameObject.Find("catcherSideBar").transform.position.z:F2} | camera {camera?.gameObject.name ?? "-"} | lit {(lit == "" ? "-" : lit)} | "
+      + $"z={GameObject.Find("catcherSideBar").transform.position.z:F2} | camera {camera?.gameObject.name ?? "-"} | lit {(lit == "" ? "-" : lit)}{(held == "" ? "" : " | holding " + held)} | "
       + string.Join(", ", ui.Where(g => g.activeInHierarchy).Select(Shown).Where(s => s != null))
       + $" | prizes {(TitleManager.SimpleMode ? GetPrizeManager.UniModeCounter : GetCamera.GetPrizeCount)} | scene {(SceneManager.sceneAsked < 0 ? "-" : SceneManager.sceneAsked.ToString())}"
       + (Application.quitAsked ? " | quit" : "");

@@ -186,7 +186,7 @@ public static class Game {
       : g.GetComponent<Image>()?.sprite is Sprite s ? $"{g.name} {s.texture.width}x{s.texture.height}" : g.name;
     Camera camera = cameras.FirstOrDefault(c => c.enabled);
     string lit = string.Join(", ", prizes.Where(p => p != null && p.GetComponent<Renderer>().material == Lit).Select(p => p.name));
-    string held = string.Join(", ", prizes.Where(p => p != null && p.transform.parent.name == "Catcher").Select(p => p.name));
+    string held = string.Join(", ", prizes.Where(p => p != null && p.transform.parent.gameObject.name == "Catcher").Select(p => p.name));
     return $"{Time.time:F2}s catcher {GameObject.Find("Catcher").transform.position} bars x={GameObject.Find("catcherDepthBar").transform.position.x:F2} "
       + $"z={GameObject.Find("catcherSideBar").transform.position.z:F2} | camera {camera?.gameObject.name ?? "-"} | lit {(lit == "" ? "-" : lit)}{(held == "" ? "" : " | holding " + held)} | "
       + string.Join(", ", ui.Where(g => g.activeInHierarchy).Select(Shown).Where(s => s != null))

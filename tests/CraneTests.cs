@@ -5,7 +5,7 @@ using Xunit;
 
 // The crane's jobs, through the example's scene
 public class CraneTests {
-  private static Vector3 Run(params string[] commands) {
+  internal static Vector3 Run(params string[] commands) {
     foreach (string c in commands) Game.Command(c);
     return GameObject.Find("Catcher").transform.position;
   }

@@ -58,7 +58,9 @@ public static class Game {
     assets.SetActive(false);
     GameObject manager = Make("GameManager", 0, 0, 0);
     StartScript startScript = manager.AddComponent<StartScript>();
+    startScript.TargetCircle = Make("TargetCircle", 0, -0.39f, 0, assets.transform);
     ClickAccuracy clickAccuracy = manager.AddComponent<ClickAccuracy>();
+    clickAccuracy.Radius = 0.5f;
 
     // the catcher and its arm are on layer 2, which the ray passes
     GameObject catcher = Make("Catcher", 0, 1, 0);
@@ -69,6 +71,7 @@ public static class Game {
     arm.AddComponent<ChildColliderTrigger>();
     catcher.AddComponent<AudioSource>();
     CatcherScript catcherScript = catcher.AddComponent<CatcherScript>();
+    startScript.Catcher = catcher;
     catcherScript.DepthAudioClip = new AudioClip { name = "Depth" };
     catcherScript.DownAudioClip = new AudioClip { name = "Down" };
     catcherScript.UpAudioClip = new AudioClip { name = "Up" };
@@ -186,9 +189,10 @@ public static class Game {
       : g.GetComponent<Image>()?.sprite is Sprite s ? $"{g.name} {s.texture.width}x{s.texture.height}" : g.name;
     Camera camera = cameras.FirstOrDefault(c => c.enabled);
     string lit = string.Join(", ", prizes.Where(p => p != null && p.GetComponent<Renderer>().material == Lit).Select(p => p.name));
+    GameObject circle = GameObject.Find("TargetCircle(Clone)");
     string held = string.Join(", ", prizes.Where(p => p != null && p.transform.parent.gameObject.name == "Catcher").Select(p => p.name));
     return $"{Time.time:F2}s catcher {GameObject.Find("Catcher").transform.position} bars x={GameObject.Find("catcherDepthBar").transform.position.x:F2} "
-      + $"z={GameObject.Find("catcherSideBar").transform.position.z:F2} | camera {camera?.gameObject.name ?? "-"} | lit {(lit == "" ? "-" : lit)}{(held == "" ? "" : " | holding " + held)} | "
+      + $"z={GameObject.Find("catcherSideBar").transform.position.z:F2} | camera {camera?.gameObject.name ?? "-"} | lit {(lit == "" ? "-" : lit)}{(held == "" ? "" : " | holding " + held)}{(circle == null ? "" : " | target " + circle.transform.position)} | "
       + string.Join(", ", ui.Where(g => g.activeInHierarchy).Select(Shown).Where(s => s != null))
       + $" | prizes {(TitleManager.SimpleMode ? GetPrizeManager.UniModeCounter : GetCamera.GetPrizeCount)} | scene {(SceneManager.sceneAsked < 0 ? "-" : SceneManager.sceneAsked.ToString())}"
       + (Application.quitAsked ? " | quit" : "");

@@ -100,6 +100,7 @@ public static class Game {
 
     GameObject gaze = Make("GazeView", 0, 0, 0);
     Exe_Awake exe = gaze.AddComponent<Exe_Awake>();
+    exe.ExePath = Path.Combine(AppContext.BaseDirectory, "eyetracker.sh");
     GazeView gazeView = gaze.AddComponent<GazeView>();
     gazeView.image_canvas = Canvas("image_canvas");
     gazeView.line_canvas = Canvas("line_canvas");

@@ -27,6 +27,7 @@ namespace UnityEngine {
       routines.Clear();
       inside.Clear();
       Input.pressed.Clear();
+      Input.mousePosition = Vector3.zero;
       frames = 0;
       Time.time = 0;
       SceneManagement.SceneManager.sceneAsked = -1;

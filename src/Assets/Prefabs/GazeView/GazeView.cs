@@ -233,7 +233,7 @@ public class GazeView : MonoBehaviour
       //書き込み
       streamWriter.WriteLine(resolution[0].ToString() + "," + resolution[1].ToString() + "," + datacount.ToString() + "," + 30);
 
-      for (int j = 0; j < countend - 1; j++) {
+      for (int j = 0; j < countend; j++) {
         streamWriter.Write(GameTime[j].ToString("f3"));
         streamWriter.Write(",");
         streamWriter.Write(Eyepos_x[j]);

@@ -28,7 +28,8 @@ public static class Game {
     GameObject slider = Make("SpeedSlider", 0, 0, 0);
     ui.Add(slider);
     Text panel = Ui("TextPanel", "1: x  2: stop  3: z  4: drop"), push = Ui("PushYourSwitchText", "Push your switch");
-    Text center = Ui("CenterText", ""), restart = Ui("RestartText", ""), gazeText = Ui("GazeText", "");
+    Text restart = Ui("RestartText", ""), gazeText = Ui("GazeText", "");
+    Ui("CenterText", "");
 
     cameras = new List<Camera> { Make("Main Camera", 2, 3, -3).AddComponent<Camera>(), Make("getCamera", 0, 1, -1).AddComponent<Camera>(),
       Make("RotateCamera", 20, 1, 20).AddComponent<Camera>() };

@@ -24,8 +24,7 @@ namespace UnityEngine {
   }
 
   public struct Rect {
-    public float x, y, width, height;
-    public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+    public Rect(float x, float y, float width, float height) { }
   }
 
   // Unity's null test: a destroyed object equals null
@@ -153,9 +152,9 @@ namespace UnityEngine {
 
   public class AudioSource : Behaviour {
     public AudioClip clip;
-    public bool loop, isPlaying;
-    public void Play() => isPlaying = true;
-    public void Stop() => isPlaying = false;
+    public bool loop;
+    public void Play() { }
+    public void Stop() { }
   }
 
   public class Rigidbody : Component {
@@ -258,7 +257,7 @@ namespace UnityEngine {
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
   }
 
-  public enum CursorMode { Auto, ForceSoftware }
+  public enum CursorMode { ForceSoftware }
 
   public static class Cursor {
     public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }

@@ -162,9 +162,11 @@ public static class Game {
     switch (w[0]) {
       case "wait":
         Stopwatch clock = Stopwatch.StartNew();
-        for (int i = 1; i <= Math.Round(F(w[1]) / Time.deltaTime); i++) {
+        for (int i = 1, n = (int)Math.Round(F(w[1]) / Time.deltaTime); i <= n; i++) {
           Engine.Frame();
-          if (Paced) Thread.Sleep(Math.Max(0, (int)(i * Time.deltaTime * 1000 - clock.ElapsedMilliseconds)));
+          if (!Paced) continue;
+          Thread.Sleep(Math.Max(0, (int)(i * Time.deltaTime * 1000 - clock.ElapsedMilliseconds)));
+          if (i % 50 == 0 && i < n) Console.WriteLine(Screen());
         }
         break;
       case "press":

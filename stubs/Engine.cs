@@ -61,11 +61,10 @@ namespace UnityEngine {
       Time.time = ++frames * Time.deltaTime;
     }
 
-    private static List<MonoBehaviour> Behaviours() =>
-      objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+    private static List<MonoBehaviour> Behaviours() => Live<MonoBehaviour>().Where(b => b.enabled).ToList();
 
-    internal static IEnumerable<Collider> Colliders() =>
-      objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).ToList();
+    // the components of the active objects
+    internal static List<T> Live<T>() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
 
     private static void Kill(GameObject g) {
       foreach (Transform child in g.transform.children.ToArray()) Kill(child.gameObject);
@@ -110,7 +109,7 @@ namespace UnityEngine {
 
     // a trigger hears OnTriggerEnter once when a box comes in; touching solid boxes hear OnCollisionStay each step
     private static void PhysicsStep() {
-      List<Collider> cols = Colliders().ToList();
+      List<Collider> cols = Live<Collider>();
       HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
       for (int i = 0; i < cols.Count; i++) {
         for (int j = i + 1; j < cols.Count; j++) {

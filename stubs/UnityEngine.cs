@@ -186,7 +186,7 @@ namespace UnityEngine {
       hit = new RaycastHit();
       float best = maxDistance;
       float[] o = Engine.Axes(ray.origin), d = Engine.Axes(ray.direction);
-      foreach (Collider c in Engine.Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0)) {
+      foreach (Collider c in Engine.Live<Collider>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0)) {
         float[] p = Engine.Axes(c.transform.position), s = Engine.Axes(c.size);
         float near = float.NegativeInfinity, far = float.PositiveInfinity;
         for (int a = 0; a < 3; a++) {

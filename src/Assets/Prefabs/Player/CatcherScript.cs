@@ -87,6 +87,10 @@ public class CatcherScript : MonoBehaviour {
         isfirst = true;
       }            
     }
+    if (Input.GetKeyDown(KeyCode.S) && moveFlag == false && pushCount != 0) {
+      backFirstPosition = true;
+      StartCoroutine("ReStart");
+    }
   }
 
 
@@ -134,10 +138,6 @@ public class CatcherScript : MonoBehaviour {
       PushYourSwitchText.SetActive(false);
     }
 
-    if (Input.GetKeyDown(KeyCode.S) && moveFlag == false && pushCount != 0) {
-      backFirstPosition = true;
-      StartCoroutine("ReStart");
-    }
       
   }
 

@@ -21,8 +21,8 @@ public class GetCamera : MonoBehaviour {
 
   public static int GetPrizeCount;
   private float timer;
-  private float setTime = 1.5f;
-  private float setTime2 = 3.0f;
+  private float showDelay = 1.5f;
+  private float showTime = 3.0f;
 
   public GameObject SpeedSlider;
   public GameObject TextPanel;
@@ -68,14 +68,14 @@ public class GetCamera : MonoBehaviour {
 
     if (cameraFlag == 1) {      
       timer += Time.deltaTime;
-      if (timer >= setTime) {        
+      if (timer >= showDelay) {        
         PrizeShow();
         timer = 0.0f;
       }
     }
     else if (cameraFlag == 2) {
       timer += Time.deltaTime;
-      if (timer >= setTime2) {
+      if (timer >= showTime) {
         AfterPrizeShow();
         timer = 0.0f;
       }

@@ -230,8 +230,8 @@ public class CatcherScript : MonoBehaviour {
 
 
   private IEnumerator sPosMove() {
-    int i = GetCamera.GetPrizeCount;
-    int u = GetPrizeManager.UniModeCounter;
+    int prizeCountBefore = GetCamera.GetPrizeCount;
+    int uniModeCountBefore = GetPrizeManager.UniModeCounter;
     raycastStop = true;
     if (oldHitObject != null) {
       oldHitObject.GetComponent<MeterialChanger>().MaterialReset();
@@ -285,7 +285,7 @@ public class CatcherScript : MonoBehaviour {
     moveFlag = false;
 
     
-    if (TitleManager.SimpleMode == false && GetCamera.GetPrizeCount == i) {
+    if (TitleManager.SimpleMode == false && GetCamera.GetPrizeCount == prizeCountBefore) {
       PushYourSwitchText.SetActive(true);
       if (TitleManager.Mode == 1) {
         GameObject targetCircle = GameObject.Find("TargetCircle(Clone)");
@@ -293,7 +293,7 @@ public class CatcherScript : MonoBehaviour {
         StartScript.Resetting();
       }
     }
-    else if (TitleManager.SimpleMode == true && GetPrizeManager.UniModeCounter == u) {
+    else if (TitleManager.SimpleMode == true && GetPrizeManager.UniModeCounter == uniModeCountBefore) {
       PushYourSwitchText.SetActive(true);
       if (TitleManager.Mode == 1) {
         GameObject targetCircle = GameObject.Find("TargetCircle(Clone)");

@@ -61,9 +61,7 @@ public class GazeView : MonoBehaviour
     [SerializeField] private GameObject GazeViewButton;
     [SerializeField] private GameObject Text_ONOFF;
     [SerializeField] private GameObject GameModeButton;
-    [SerializeField] private UnityEngine.UI.Text[] textUI;
-
-    private int i;
+    [SerializeField] private Text[] textUI;
 
     /// <summary>
     /// 入力したデータの解析
@@ -79,7 +77,7 @@ public class GazeView : MonoBehaviour
 
       EyeLog();                                         	//.csvファイルの作成
 
-      for (i = 0; i < Eyepos_x.Count; i++) {
+      for (int i = 0; i < Eyepos_x.Count; i++) {
         pos_calc[i, 0] = (int)Eyepos_x[i];
         pos_calc[i, 1] = (int)Eyepos_y[i];
       }
